@@ -1,0 +1,32 @@
+using System;
+using BelviLix.AutoDesign.API.Internal.Enum;
+using BelviLix.AutoDesign.Common.Enums;
+using BelviLix.AutoDesign.Models.Enums;
+using MadMethod = BelviLix.AutoDesign.Common.Enums.MADMethod;
+
+namespace BelviLix.AutoDesign.API.Internal.Extensions
+{
+    public static class DesignDomainExtensions
+    {
+        /// <summary>
+        /// Maps a design domain to the routing method it runs; Undefined maps to None rather than
+        /// throwing.
+        /// </summary>
+        public static MadMethod ToMADMethod(this DesignDomain domain)
+        {
+            switch (domain)
+            {
+                case DesignDomain.Undefined:
+                    return MadMethod.None;
+                case DesignDomain.RadiatorHeating:
+                    return MadMethod.RouteRadiatorConnections;
+                case DesignDomain.Underfloor:
+                    return MadMethod.RouteUnderfloorHeating;
+
+                // Any domain added later throws here until it gets its own case.
+                default:
+                    throw new ArgumentOutOfRangeException(nameof(domain), domain, null);
+            }
+        }
+    }
+}
