@@ -17,7 +17,7 @@ namespace BelviLix.AutoDesign.Common.Factories
                 throw new ArgumentNullException(nameof(softwareAbbr));
             }
 
-            if (string.IsNullOrEmpty(softwareAbbr))
+            if (string.IsNullOrEmpty(moduleAbbr))
             {
                 throw new ArgumentNullException(nameof(moduleAbbr));
             }

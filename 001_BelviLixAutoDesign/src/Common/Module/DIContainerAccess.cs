@@ -196,6 +196,11 @@ namespace BelviLix.AutoDesign.Common.Module
                 case "DataSharingService":
                     return (T)(object)new DataSharingService();
 
+                // Not cached either: the writer takes the log file that LogFileWriterFactory holds now.
+                case "ILogFileWriter":
+                case "LogFileWriter":
+                    return (T)(object)LogFileWriterFactory.Create();
+
                 default:
                     // Any unlisted name throws, including names that differ only in namespace or
                     // generic arity.
@@ -227,6 +232,10 @@ namespace BelviLix.AutoDesign.Common.Module
                     // Both values are hard-cast to string, so a non-string value throws
                     // InvalidCastException.
                     return (T)(object)new MADErrorCodeFactory((string)argList[0].Value, (string)argList[1].Value);
+                case "ILogFileWriter":
+                case "LogFileWriter":
+                    // One entry: the log file's path.
+                    return (T)(object)new LogFileWriter((string)argList[0].Value);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(T), string.Format("Unable to resolve the type '{0}'.", type));
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using BelviLix.AutoDesign.Common.Interfaces.Models;
-using BelviLix.AutoDesign.Common.Interfaces.RevitAddin;
 using BelviLix.AutoDesign.Common.Interfaces.Services.Internal;
 
 namespace BelviLix.AutoDesign.Common.Services

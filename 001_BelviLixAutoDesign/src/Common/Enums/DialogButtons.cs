@@ -1,0 +1,9 @@
+namespace BelviLix.AutoDesign.Common.Enums
+{
+    internal enum DialogButtons
+    {
+        OK,
+        OKCancel,
+        YesNo,
+    }
+}

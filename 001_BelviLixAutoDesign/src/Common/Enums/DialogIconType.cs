@@ -1,0 +1,10 @@
+namespace BelviLix.AutoDesign.Common.Enums
+{
+    internal enum DialogIconType
+    {
+        None,
+        Information,
+        Warning,
+        Error,
+    }
+}

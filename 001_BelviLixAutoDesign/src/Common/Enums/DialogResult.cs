@@ -1,0 +1,11 @@
+namespace BelviLix.AutoDesign.Common.Enums
+{
+    internal enum DialogResult
+    {
+        None,
+        OK,
+        Cancel,
+        Yes,
+        No,
+    }
+}

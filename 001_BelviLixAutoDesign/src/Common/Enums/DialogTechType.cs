@@ -1,0 +1,10 @@
+namespace BelviLix.AutoDesign.Common.Enums
+{
+    internal enum DialogTechType
+    {
+        None,
+        Forms,
+        Wpf,
+        Console,
+    }
+}

@@ -1,0 +1,12 @@
+namespace BelviLix.AutoDesign.Common.Enums
+{
+    internal enum LogType
+    {
+        None,
+        TxtFile,
+        EncryptedTxtFile,
+        JsonFile,
+        EncryptedJsonFile,
+        Telemetry,
+    }
+}

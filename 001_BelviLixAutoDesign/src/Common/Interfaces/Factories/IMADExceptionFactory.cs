@@ -1,0 +1,11 @@
+using System;
+using BelviLix.AutoDesign.Common.Enums;
+using BelviLix.AutoDesign.Common.Exceptions;
+
+namespace BelviLix.AutoDesign.Common.Interfaces.Factories
+{
+    internal interface IMADExceptionFactory
+    {
+        MADException Create(ErrorLevel level, string errorCode, string friendlyMessage, string developerMessage, Exception innerException = null);
+    }
+}

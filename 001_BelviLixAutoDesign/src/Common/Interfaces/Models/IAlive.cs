@@ -1,0 +1,10 @@
+namespace BelviLix.AutoDesign.Common.Interfaces.Models
+{
+    /// <summary>
+    /// Something that can tell whether it still works (a process, a session).
+    /// </summary>
+    internal interface IAlive
+    {
+        bool IsAlive { get; }
+    }
+}

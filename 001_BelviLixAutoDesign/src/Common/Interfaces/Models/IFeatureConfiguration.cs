@@ -1,0 +1,6 @@
+namespace BelviLix.AutoDesign.Common.Interfaces.Models
+{
+    internal interface IFeatureConfiguration
+    {
+    }
+}

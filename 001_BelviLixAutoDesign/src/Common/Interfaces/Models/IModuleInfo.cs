@@ -1,0 +1,7 @@
+namespace BelviLix.AutoDesign.Common.Interfaces.Models
+{
+    internal interface IModuleInfo
+    {
+        string ModuleAbbreviation { get; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace BelviLix.AutoDesign.Common.Interfaces.Services.Dialogs
+{
+    internal interface IDialogRequestHandlerProvider
+    {
+    }
+}

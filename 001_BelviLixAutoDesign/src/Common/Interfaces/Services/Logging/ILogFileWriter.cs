@@ -1,0 +1,6 @@
+namespace BelviLix.AutoDesign.Common.Interfaces.Services.Logging
+{
+    internal interface ILogFileWriter : INewLogEntryHandlerProvider
+    {
+    }
+}
