@@ -13,17 +13,17 @@ namespace BelviLix.AutoDesign.Common.Services.Internal
     {
         public LogFileWriter(string file)
         {
-            File = file;
+            LogFile = file;
         }
 
-        public string File { get; }
+        private string LogFile { get; }
 
         public void HandleNewLogEntry(object sender, NewLogEntryArgs args)
         {
             var entry = args.LogEntry;
             string line = string.Format(CultureInfo.InvariantCulture, "{0:yyyy-MM-dd HH:mm:ss.fff} {1} {2} {3}",
                                         entry.Timestamp, entry.Level, entry.Code, entry.Message?.Replace(Environment.NewLine, " "));
-            System.IO.File.AppendAllText(File, line + Environment.NewLine);
+            File.AppendAllText(LogFile, line + Environment.NewLine);
         }
     }
 }
