@@ -348,6 +348,7 @@ namespace AlbeTor.AdeskDesktopConnector
             if (service == null)
                 return null;
             var parentPath = dstIsFolder ? dst : BelviLixHelper.CommonMethods.GetParentPath(dst);
+            if (dstIsFolder) dst = Path.Combine(dst, Path.GetFileName(src));
             var parentItem = GetItem(parentPath);
             if (parentItem == null)
                 return null;
