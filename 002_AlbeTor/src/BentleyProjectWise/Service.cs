@@ -597,6 +597,20 @@ namespace AlbeTor.BentleyProjectWise
 
             return retFolder.ToString();
         }
+
+        /// <summary>
+        /// Brings the local copy of the document at the path in step with the server; false when the
+        /// path maps to no document or nothing can be fetched.
+        /// </summary>
+        private static bool SyncFile(String filePathName)
+        {
+            int prjId = 0;
+            int docId = 0;
+            Guid docGuid = Wrapper.GetFirstGuidFromFileName(filePathName);
+            if (docGuid == Guid.Empty || Wrapper.GetIdsFromGuidString(docGuid.ToString(), ref prjId, ref docId) == false) return false;
+
+            return !String.IsNullOrEmpty(FetchDocumentFromServer(prjId, docId));
+        }
 		#endregion
 
 		/// <summary>
