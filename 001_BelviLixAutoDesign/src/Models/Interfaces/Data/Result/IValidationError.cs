@@ -1,0 +1,6 @@
+namespace BelviLix.AutoDesign.Models.Interfaces.Data.Result
+{
+    public interface IValidationError
+    {
+    }
+}
