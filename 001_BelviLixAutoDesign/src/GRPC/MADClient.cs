@@ -46,7 +46,7 @@ namespace BelviLix.AutoDesign.GRPC
             MADGRPCHandshakeReply reply;
             try
             {
-                reply = await client.HandshakeAsync(request);
+                reply = await client.HandshakeAsync(request).ResponseAsync.ConfigureAwait(false);
             }
             catch (RpcException)
             {
@@ -87,7 +87,7 @@ namespace BelviLix.AutoDesign.GRPC
 
             try
             {
-                var reply = await client.MethodInvokeAsync(request);
+                var reply = await client.MethodInvokeAsync(request).ResponseAsync.ConfigureAwait(false);
                 return new MethodInvokeReplyData
                 {
                     Method = request.Method,

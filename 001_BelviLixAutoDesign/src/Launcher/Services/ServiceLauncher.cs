@@ -4,7 +4,9 @@ using System.Diagnostics;
 using System.Text.Json;
 using System.Threading;
 using BelviLix.AutoDesign.Common.Enums;
+using BelviLix.AutoDesign.Common.Interfaces.Services.Settings;
 using BelviLix.AutoDesign.Common.Models;
+using BelviLix.AutoDesign.Common.Services;
 using BelviLix.AutoDesign.Common.Utils;
 using BelviLix.AutoDesign.GRPC.Services;
 
@@ -29,6 +31,7 @@ namespace BelviLix.AutoDesign.Launcher.Services
 
             var shareId = DataShareId.CreateFromProcessId(process.Id, DataShareContext.RoutingService);
             var storage = new MemoryMappedFileStorage();
+            storage.InitStorage(shareId.Id, true);
             var watch = Stopwatch.StartNew();
             while (!process.HasExited && watch.Elapsed < StartTimeout)
             {
@@ -46,6 +49,6 @@ namespace BelviLix.AutoDesign.Launcher.Services
             throw new InvalidOperationException($"The routing service '{serviceInfo.FullExePath}' did not publish its address.");
         }
 
-        private static string RoutingServicePath => Environment.GetEnvironmentVariable("BELVILIX_ROUTING_SERVICE_PATH");
+        private static string RoutingServicePath => DIContainer.Instance.Resolve<ISettingsService>().RoutingServicePath;
     }
 }

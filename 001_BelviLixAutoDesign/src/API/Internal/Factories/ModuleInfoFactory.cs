@@ -1,7 +1,6 @@
 using System.Reflection;
 using BelviLix.AutoDesign.Common.Enums;
 using BelviLix.AutoDesign.Common.Extensions;
-using BelviLix.AutoDesign.Common.Interfaces.Library;
 using BelviLix.AutoDesign.Common.Interfaces.Models;
 using BelviLix.AutoDesign.Common.Interfaces.Services;
 using BelviLix.AutoDesign.Common.Models;

@@ -18,7 +18,6 @@ using BelviLix.AutoDesign.GRPC.Models;
 using BelviLix.AutoDesign.Models;
 using BelviLix.AutoDesign.Models.Interfaces;
 using BelviLix.AutoDesign.Models.Utils;
-using BelviLix.AutoDesign.Common.Interfaces.Services.Security;
 using BelviLix.AutoDesign.GRPC.Interfaces;
 using System.IO;
 using BelviLix.AutoDesign.API.Internal.Services.RPC;
@@ -103,11 +102,9 @@ namespace BelviLix.AutoDesign.API.Internal.Services
 
                 var result = await RunRouting(parameter);
 
-                // A result built here is not returned, so a null result goes on to
-                // TrySerializeMADResult, which then reports RESULT_SERIALIZATION_FAILED.
                 if (result == null)
                 {
-                    ResultFactory.CreateErrorResultJSON(ErrorCode.OPERATION_FAILED);
+                    return ResultFactory.CreateErrorResultJSON(ErrorCode.OPERATION_FAILED);
                 }
 
                 if (!TrySerializeMADResult(result, out var resultJson))

@@ -13,8 +13,6 @@ using BelviLix.AutoDesign.Common.Interfaces.Services.Auth;
 using BelviLix.AutoDesign.Common.Services.Auth;
 using BelviLix.AutoDesign.Common.Interfaces.Services.Cryptography;
 using BelviLix.AutoDesign.Common.Services.Cryptography;
-using BelviLix.AutoDesign.Common.Services.LogicProxies;
-using BelviLix.AutoDesign.Common.Interfaces.Services.LogicProxies;
 using System.Threading.Tasks;
 using BelviLix.AutoDesign.GRPC.Common.Models;
 using BelviLix.AutoDesign.GRPC.Models;
@@ -22,6 +20,7 @@ using BelviLix.AutoDesign.API.Internal.Interfaces.Services.RPC;
 using BelviLix.AutoDesign.API.Internal.Services.RPC;
 using BelviLix.AutoDesign.GRPC.Interfaces;
 using BelviLix.AutoDesign.Common.Utils;
+using BelviLix.AutoDesign.Models.Utils;
 using BelviLix.AutoDesign.Common.Models.Auth;
 
 namespace BelviLix.AutoDesign.API.Internal.Services

@@ -1,3 +1,4 @@
+using BelviLix.AutoDesign.API.Internal.Extensions;
 using BelviLix.AutoDesign.API.Internal.Interfaces.Services;
 using BelviLix.AutoDesign.API.Internal.Interfaces.Services.RPC;
 using BelviLix.AutoDesign.Common.Interfaces.Services;

@@ -9,7 +9,6 @@ using BelviLix.AutoDesign.Common.Exceptions;
 using BelviLix.AutoDesign.Common.Interfaces.Services;
 using BelviLix.AutoDesign.Common.Utils;
 using BelviLix.AutoDesign.Common.Services;
-using BelviLix.AutoDesign.GRPC.Common.Logic;
 using BelviLix.AutoDesign.GRPC.Common.Models;
 using BelviLix.AutoDesign.GRPC.Models;
 using BelviLix.AutoDesign.API.Internal.Services.RPC;
