@@ -3,7 +3,7 @@ namespace BelviLix.AutoDesign.Common.Interfaces.Models
     /// <summary>
     /// Something that can tell whether it still works (a process, a session).
     /// </summary>
-    internal interface IAlive
+    public interface IAlive
     {
         bool IsAlive { get; }
     }

@@ -2,5 +2,6 @@ namespace BelviLix.AutoDesign.Common.Interfaces.Services.Settings
 {
     internal interface ISettingsService
     {
+        string RoutingServicePath { get; }
     }
 }
