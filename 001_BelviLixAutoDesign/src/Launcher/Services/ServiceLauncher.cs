@@ -35,8 +35,9 @@ namespace BelviLix.AutoDesign.Launcher.Services
             var watch = Stopwatch.StartNew();
             while (!process.HasExited && watch.Elapsed < StartTimeout)
             {
-                var shared = JsonSerializer.Deserialize<Dictionary<string, string>>(storage.ReadDataAsJSON(shareId.Id));
-                if (shared.TryGetValue(RoutingServiceConnectionInfo.SharedProperties.HostAddress, out var host)
+                var shared = ReadShare(storage, shareId);
+                if (shared != null
+                    && shared.TryGetValue(RoutingServiceConnectionInfo.SharedProperties.HostAddress, out var host)
                     && shared.TryGetValue(RoutingServiceConnectionInfo.SharedProperties.Port, out var port))
                 {
                     return new RoutingServiceProcess(process, new RoutingServiceConnectionInfo(host, int.Parse(port)));
@@ -47,6 +48,21 @@ namespace BelviLix.AutoDesign.Launcher.Services
 
             new RoutingServiceProcess(process, null).Dispose();
             throw new InvalidOperationException($"The routing service '{serviceInfo.FullExePath}' did not publish its address.");
+        }
+
+        /// <summary>
+        /// Null while the service is in the middle of writing the share.
+        /// </summary>
+        private static Dictionary<string, string> ReadShare(MemoryMappedFileStorage storage, DataShareId shareId)
+        {
+            try
+            {
+                return JsonSerializer.Deserialize<Dictionary<string, string>>(storage.ReadDataAsJSON(shareId.Id));
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
         }
 
         private static string RoutingServicePath => DIContainer.Instance.Resolve<ISettingsService>().RoutingServicePath;
