@@ -7,6 +7,9 @@ using System.Threading.Tasks;
 using Microsoft.Win32;
 using Xunit;
 
+// The tests share the registry and the process environment.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace AlbeTor.Tests
 {
     public class TelemetryTests : IDisposable
@@ -50,14 +53,14 @@ namespace AlbeTor.Tests
         }
 
         [Fact]
-        public void AddCommandSendsTheCommandEvent()
+        public async Task AddCommandSendsTheCommandEvent()
         {
             foreach (int? enabled in new int?[] { null, 1 })
             {
                 var request = NextEvent();
                 NewManager(enabled).AddCommand(new TelemetryData { Command = "EDIT", CommandName = "Edit product", Locale = "fi-FI" });
-                Assert.True(request.Wait(5000));
-                string body = request.Result;
+                Assert.Same(request, await Task.WhenAny(request, Task.Delay(5000)));
+                string body = await request;
                 Assert.Contains("\"Name\":\"MCACACommand\"", body);
                 Assert.Contains("\"Command\":\"EDIT\"", body);
                 Assert.Contains("\"CommandName\":\"Edit product\"", body);
@@ -67,14 +70,14 @@ namespace AlbeTor.Tests
         }
 
         [Fact]
-        public void NothingIsSentWhenDisabledOrDisposed()
+        public async Task NothingIsSentWhenDisabledOrDisposed()
         {
             var request = NextEvent();
             NewManager(0).AddCommand(new TelemetryData { Command = "EDIT" });
             TelemetryManager manager = NewManager(1);
             manager.Dispose();
             manager.AddCommand(new TelemetryData { Command = "EDIT" });
-            Assert.False(request.Wait(1000));
+            Assert.NotSame(request, await Task.WhenAny(request, Task.Delay(1000)));
         }
     }
 }
