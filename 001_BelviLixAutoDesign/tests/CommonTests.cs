@@ -46,7 +46,7 @@ namespace BelviLix.AutoDesign.Tests
 
         private static string[] LogLines() => File.Exists(LogFile) ? File.ReadAllLines(LogFile) : new string[0];
 
-        private enum Texts { SERVICE_LAUNCH_FAILED, PARAMETER_MISSING }
+        private enum Texts { SERVICE_LAUNCH_FAILED, NO_SUCH_TEXT }
 
         [Fact]
         public async Task HandleException_LogsOneLineAndPostsTelemetryOnlyWhenUrlSet()
@@ -110,7 +110,7 @@ namespace BelviLix.AutoDesign.Tests
             var texts = Container.Resolve<IResourceService>();
             Assert.Equal("The routing service could not be started.", texts.GetTextResource(Texts.SERVICE_LAUNCH_FAILED, false));
             Assert.False(texts.GetDeveloperMessage(Texts.SERVICE_LAUNCH_FAILED).IsDefaultTextResource());
-            Assert.True(texts.GetDeveloperMessage(Texts.PARAMETER_MISSING).IsDefaultTextResource());
+            Assert.True(texts.GetDeveloperMessage(Texts.NO_SUCH_TEXT).IsDefaultTextResource());
         }
 
         [Fact]
