@@ -173,8 +173,8 @@ namespace BelviLix.AutoDesign.Tests
         [Fact]
         public void Helpers()
         {
-            var derived = TypeUtils.ToDerived<Item, SubItem>(new Item { Id = 7, Name = "seven" });
-            Assert.Equal((7, "seven"), (derived.Id, derived.Name));
+            var derived = TypeUtils.ToDerived<Item, SubItem>(new Item("kept") { Id = 7, Name = "seven" });
+            Assert.Equal((7, "seven", "kept"), (derived.Id, derived.Name, derived.GetNote()));
             Assert.Equal(5L, 5.CastTo<long>());
             Assert.Equal(12, "12".CastTo<int>());
             Assert.Equal(0, ((object)null).CastTo<int>());
@@ -221,8 +221,12 @@ namespace BelviLix.AutoDesign.Tests
 
         private class Item
         {
+            public Item() { }
+            public Item(string note) => Note = note;
             public int Id { get; set; }
             public string Name { get; set; }
+            private string Note { get; set; }
+            public string GetNote() => Note;
         }
 
         private class SubItem : Item

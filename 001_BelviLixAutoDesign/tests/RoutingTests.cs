@@ -5,11 +5,14 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Text.Json;
 using System.Threading.Tasks;
 using BelviLix.AutoDesign.API;
 using BelviLix.AutoDesign.API.Internal.Extensions;
 using BelviLix.AutoDesign.API.Internal.Interfaces.Services;
+using BelviLix.AutoDesign.API.Internal.Services;
+using BelviLix.AutoDesign.Common.Enums;
 using BelviLix.AutoDesign.Common.Models;
 using BelviLix.AutoDesign.Common.Services;
 using Xunit;
@@ -74,6 +77,15 @@ namespace BelviLix.AutoDesign.Tests
 
             using (var service = Process.GetProcessById(int.Parse(Solution(underfloor, "ServiceProcessId"))))
             {
+                // A service that stops answering is not alive once the status call has waited its time.
+                var session = await DIContainer.Instance.ResolveInternal<RoutingServiceSessionProvider>().GetSession();
+                kill(service.Id, SIGSTOP);
+                var alive = Task.Run(() => session.IsAlive);
+                bool answered = alive.Wait(TimeSpan.FromSeconds(20));
+                kill(service.Id, SIGCONT);
+                Assert.True(answered);
+                Assert.False(alive.Result);
+
                 service.Kill();
                 service.WaitForExit();
             }
@@ -84,9 +96,21 @@ namespace BelviLix.AutoDesign.Tests
             Assert.NotEqual(Solution(underfloor, "Session"), Solution(again, "Session"));
         }
 
+        [DllImport("libc")]
+        private static extern int kill(int pid, int signal);
+        private const int SIGCONT = 18, SIGSTOP = 19;
+
+        [Fact]
+        public void Initialize_AnUnknownPlatformAppFallsBackToTheDesignApp() =>
+            Assert.Equal(AppType.Revit, new ModuleInitArgs { DesignApp = "Revit", PlatformApp = "NoSuchApp" }.GetPlatformApplicationInfo().Type);
+
         [Fact]
         public async Task Route_GivesErrorResults_AndHandsLaunchAndHandshakeFailuresToTheErrorHandler()
         {
+            var message = "Could not load C:\\Program Files\\x.dll: \"bad\"\nformat";
+            var unhandled = JsonDocument.Parse(new Exception(message).ToJsonSerializedMADResult()).RootElement;
+            Assert.Equal(("E-MA-API-UNHANDLED_FATAL_ERROR", message), (ErrorCode(unhandled), unhandled.GetProperty("Error").GetProperty("DeveloperMessage").GetString()));
+
             Assert.Equal("E-MA-API-PARAMETER_MISSING", ErrorCode(await Route("")));
             Assert.Equal("E-MA-API-PARAMETER_DESERIALIZATION_FAILED", ErrorCode(await Route("{\"MetaData\":")));
 

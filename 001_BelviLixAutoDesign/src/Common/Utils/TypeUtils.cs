@@ -27,8 +27,9 @@ namespace BelviLix.AutoDesign.Common.Utils
                 }
 
                 // The property is looked up again on TDerived with the same flags, so a property
-                // hidden by "new" in the derived type receives the base value.
-                typeof(TDerived).GetProperty(baseProp.Name, bindingFlags).SetValue(derived, baseProp.GetValue(tBase, null), null);
+                // hidden by "new" in the derived type receives the base value; a private base
+                // property, which TDerived does not show, is set through the base one.
+                (typeof(TDerived).GetProperty(baseProp.Name, bindingFlags) ?? baseProp).SetValue(derived, baseProp.GetValue(tBase, null), null);
             }
 
             return derived;

@@ -28,7 +28,8 @@ namespace BelviLix.AutoDesign.API.Internal.Extensions
             AppType platformAppType = designAppType;
             if (!string.IsNullOrEmpty(args.PlatformApp))
             {
-                System.Enum.TryParse(args.PlatformApp, true, out platformAppType);
+                if (!System.Enum.TryParse(args.PlatformApp, true, out platformAppType))
+                    platformAppType = designAppType;
             }
 
             // A null platform version falls back to the design version; an empty string does not.

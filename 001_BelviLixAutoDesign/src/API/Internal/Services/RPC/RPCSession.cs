@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using BelviLix.AutoDesign.API.Internal.Extensions;
 using BelviLix.AutoDesign.API.Internal.Interfaces;
 using BelviLix.AutoDesign.API.Internal.Interfaces.Services;
@@ -51,6 +52,7 @@ namespace BelviLix.AutoDesign.API.Internal.Services.RPC
         private HandshakeReplyData replyData;
         private MethodInvokeRequestData miRequestTemplate;
         private RPCClientProvider clientProvider = DIContainer.Instance.ResolveInternal<RPCClientProvider>();
+        private static readonly TimeSpan StatusTimeout = TimeSpan.FromSeconds(5);
 
         #endregion
 
@@ -89,11 +91,11 @@ namespace BelviLix.AutoDesign.API.Internal.Services.RPC
 
                 var token = ServiceClient.MethodInvoke(data);
 
-                // Reading Result blocks until the status call completes and rethrows any failure,
-                // so this property can block or throw instead of returning false.
-                var repData = token.Result;
+                // Waits at most StatusTimeout; a status call that failed or is still running then
+                // gives false.
+                Task.WhenAny(token, Task.Delay(StatusTimeout)).Wait();
 
-                if (token.IsCompleted && repData.Success)
+                if (token.IsCompletedSuccessfully && token.Result.Success)
                 {
                     return true;
                 }
