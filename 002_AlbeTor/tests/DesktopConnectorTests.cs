@@ -75,6 +75,12 @@ namespace AlbeTor.Tests
             Assert.Equal(Path.Combine(sub, "drawing.txt"), copy);
             Assert.True(Service.FileExists(copy));
             Assert.Equal(Service.LocalState.Cached, Service.GetFileLocalState(copy));
+            Assert.Null(Service.CopyFileW(outsideFile, sub, true, true, false));
+            File.WriteAllText(outsideFile, "newer");
+            Assert.Equal(copy, Service.CopyFileW(outsideFile, sub, true, false, false));
+            Assert.Equal("newer", File.ReadAllText(copy));
+            var inNewFolder = Path.Combine(sub, "New", "drawing.txt");
+            Assert.Equal(inNewFolder, Service.CopyFileW(outsideFile, Path.GetDirectoryName(inNewFolder), true, true, true));
             Assert.Null(Service.CopyFileW(part, outsideFolder, true, true, false));
             Assert.False(File.Exists(Path.Combine(outsideFolder, "part.txt")));
         }

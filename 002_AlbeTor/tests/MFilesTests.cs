@@ -63,6 +63,7 @@ namespace AlbeTor.Tests
             Assert.Equal(Bolt, Service.ConvertFilePathName(Bolt, true, false));
             Assert.Equal(boltWritten, Service.LastModifiedUtc(Bolt));
             Assert.Equal(@"Q:\Designs\Projects\a001", Service.CreateDirectoryW(@"Q:\Designs\Projects\a001"));
+            Assert.Equal(@"Q:\Designs\", Service.CreateDirectoryW(@"Q:\Designs\"));
 
             // One source: one single-file document and its path.
             Assert.Equal(@"Q:\Designs\Projects\a001\parts\nut.txt", Service.CopyFileW(Source("nut.txt"), @"Q:\Designs\Projects\a001\parts", true, true, false));

@@ -108,6 +108,9 @@ namespace AlbeTor.Tests
             Assert.True(Service.IsFileSynced(copy));
             Assert.Equal(State.NotCheckedOut, Service.GetFileCheckoutState(copy));
             Assert.Null(Service.CopyFileW(source, W("Proj\\New3"), true, true, true));
+            File.WriteAllText(source, "newer");
+            Assert.Equal(copy, Service.CopyFileW(source, W("Proj\\New3"), true, false, true));
+            Assert.Equal("newer", File.ReadAllText(Path.Combine(root, "Proj", "New3", "source.txt")));
             Assert.True(Service.FileExists(Service.CopyFileW(source, W("Proj\\Sub\\d.txt"), false, true, false)));
 
             // Dialogs return the local paths of what was chosen.

@@ -128,7 +128,7 @@ namespace MFilesAPI
 
     public class ValueListItemClass : ValueListItem
     {
-        public int ID { get; internal set; }
+        public int ID { get; set; }
         public string Name { get; set; }
         public bool HasParent { get; set; }
         public int ParentID { get; set; }

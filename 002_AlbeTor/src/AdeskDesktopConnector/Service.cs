@@ -349,12 +349,15 @@ namespace AlbeTor.AdeskDesktopConnector
                 return null;
             var parentPath = dstIsFolder ? dst : BelviLixHelper.CommonMethods.GetParentPath(dst);
             if (dstIsFolder) dst = Path.Combine(dst, Path.GetFileName(src));
+            if (createFolders && IsFileInWorkspace(parentPath)) Directory.CreateDirectory(parentPath);
             var parentItem = GetItem(parentPath);
             if (parentItem == null)
                 return null;
+            if (failIfExists && File.Exists(dst))
+                return null;
 
             // Copy it into the product folder
-            File.Copy(src, dst);
+            File.Copy(src, dst, true);
 
             // Add it to Desktop Connector
             var files = new List<string>();

@@ -306,8 +306,8 @@ namespace AlbeTor.BentleyProjectWise
 
         /// <summary>
         /// Returns the destination path, or null on any failure. For an existing document the local
-        /// file is overwritten through File.Copy, which throws instead if the file exists, and the
-        /// server isn't updated. A new document is created from src and then synced.
+        /// file is overwritten through File.Copy, and the server isn't updated. A new document is
+        /// created from src and then synced.
         /// </summary>
         static public string CopyFileW(string src, string dst, bool dstIsFolder, bool failIfExists, bool createFolders)
         {
@@ -329,7 +329,7 @@ namespace AlbeTor.BentleyProjectWise
             if (docGuid != Guid.Empty)
             {
                 if (failIfExists) return null;
-                File.Copy(src, tmpFilePath);
+                File.Copy(src, tmpFilePath, true);
             }
             else
             {
@@ -460,10 +460,8 @@ namespace AlbeTor.BentleyProjectWise
             int docId = 0;
             if (isForSavingFile)
             {
-                StringBuilder path = new StringBuilder(filePathName);
-                // The buffer capacity passed equals the length of the given name, so an empty
-                // filePathName gives a zero-length buffer.
-                if (Wrapper.aaApi_SaveDocumentDlg(hWnd, title, 0, ref prjId, ref docId, path, path.Length) != 1)
+                StringBuilder path = new StringBuilder(filePathName, 1024);
+                if (Wrapper.aaApi_SaveDocumentDlg(hWnd, title, 0, ref prjId, ref docId, path, path.Capacity) != 1)
                 {
                     Wrapper.aaApi_GetLastErrorId();
                     Wrapper.aaApi_GetLastErrorMessage();

@@ -348,12 +348,14 @@ namespace AlbeTor.MFiles
 
             if (!string.IsNullOrEmpty(filePath))
             {
-                // Walks upward, pushing each missing name, until an existing folder is found;
-                // GetDirectoryName of the drive root yields null, which ends the walk.
+                // Walks upward, pushing each missing name, until an existing folder or the vault
+                // root ("L:\V", the folder with id 0) is found; GetDirectoryName of the drive root
+                // yields null, which ends the walk.
                 do
                 {
                     // Try find the deepest folder that already exists
                     dir = SplitPath(remainingPath, true)?.FolderObj;
+                    if (dir == null && remainingPath.TrimEnd('\\').LastIndexOf('\\') == 2) dir = new ValueListItemClass { ID = 0 };
                     if (dir != null) break;
 
                     // Not found, add current to the list of directories to be created
@@ -700,13 +702,13 @@ namespace AlbeTor.MFiles
             if (clientApp == null)
                 return null;
 
-            // The new item is given a parent so it is placed under parentFolder rather than at the
-            // root.
+            // The new item is given a parent so it is placed under parentFolder; under the vault
+            // root (id 0) it has none.
             var item = new ValueListItemClass(); // new value must inherit ValueListItemClass
 
             // define your new ValueListItem
             item.Name = newFolderName;
-            item.HasParent = true;
+            item.HasParent = parentFolder.ID != 0;
             item.ParentID = parentFolder.ID;
 
             // find the ValueList of folder objects
