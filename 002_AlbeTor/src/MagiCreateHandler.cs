@@ -4,7 +4,6 @@ using BelviLixGroup.WcfAPI;
 
 namespace AlbeTor
 {
-    #region Module1.vb
     class MagiCreateHandler
     {
         private string path_;
@@ -31,19 +30,18 @@ namespace AlbeTor
             if (!isInstalled_) return MagiCreate.EditProductResult.MagiCreateNotInstalled;
 
             // Start server
-            WcfServerHandler<BelviLixGroup.WcfAPI.MagiCreate.MessageParams> serverHandler_ = null;
             // The pipe name after "/PIPE:" is expected to be added by OpenChannel.
             string args = "/mcaca " + "/MODE:" + BelviLixGroup.WcfAPI.OperationMode.Edit.ToString() + " " + "/PIPE:";
-            serverHandler_ = WcfServerHandler<BelviLixGroup.WcfAPI.MagiCreate.MessageParams>.OpenChannel(path_, args);
+            var serverHandler = WcfServerHandler<BelviLixGroup.WcfAPI.MagiCreate.MessageParams>.OpenChannel(path_, args);
 
-            if (serverHandler_ == null) return MagiCreate.EditProductResult.NoResponse;
+            if (serverHandler == null) return MagiCreate.EditProductResult.NoResponse;
             BelviLixGroup.WcfAPI.MagiCreate.MessageParams msgParams = new BelviLixGroup.WcfAPI.MagiCreate.MessageParams();
             msgParams.QpdFile = productDbPath;
             msgParams.Status = MessageStatus.None;
 
-            if (serverHandler_.SendCallbackMessage(msgParams) < 0) return MagiCreate.EditProductResult.CommunicationError;
+            if (serverHandler.SendCallbackMessage(msgParams) < 0) return MagiCreate.EditProductResult.CommunicationError;
 
-            return serverHandler_.MessageFromClient.Status == MessageStatus.OK ? MagiCreate.EditProductResult.OK : MagiCreate.EditProductResult.Cancel;
+            return serverHandler.MessageFromClient.Status == MessageStatus.OK ? MagiCreate.EditProductResult.OK : MagiCreate.EditProductResult.Cancel;
         }
 
         public string Path
@@ -75,5 +73,4 @@ namespace AlbeTor
             }
         }
     }
-    #endregion
 }

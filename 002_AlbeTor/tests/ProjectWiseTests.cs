@@ -53,7 +53,7 @@ namespace AlbeTor.Tests
         }
 
         [Fact]
-        public void Job4_WorksWithFilesInProjectWise()
+        public void WorksWithFilesInProjectWise()
         {
             Assert.True(Service.IsAvailable());
             Assert.True(Service.IsFileInWorkspace(b));

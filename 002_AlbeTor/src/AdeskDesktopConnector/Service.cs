@@ -239,13 +239,12 @@ namespace AlbeTor.AdeskDesktopConnector
                 FileLockState = GetLockState(item.Id),
                 DriveName = GetDrive(item.DriveId)?.Name
             };
-            PropertyValues response = null;
 #if DEBUG
             Console.WriteLine("   GetFileProperties => Getting file local state and locker ...");
 #else
             Debug.WriteLine("   GetFileProperties => Getting file local state and locker ...");
 #endif
-            response = service.GetProperties(new[] { item.Id }, new[] { "LocalState", "LockedBy" });
+            var response = service.GetProperties(new[] { item.Id }, new[] { "LocalState", "LockedBy" });
             if (response != null && response.Values != null)
             {
                 foreach (var result in response.Values)

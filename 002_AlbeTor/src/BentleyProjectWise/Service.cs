@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using MagiBPWWrapper;
 
-#region Module1.vb
 namespace AlbeTor.BentleyProjectWise
 {
     internal partial class Service
@@ -546,8 +545,7 @@ namespace AlbeTor.BentleyProjectWise
                 {
                     do
                     {
-                        Guid fileGuid;
-                        fileGuid = Wrapper.aaApi_GetDocumentGuidProperty(Wrapper.DocumentProperty.PW_WSDP_DOCUMENT_GUID, i);
+                        Guid fileGuid = Wrapper.aaApi_GetDocumentGuidProperty(Wrapper.DocumentProperty.PW_WSDP_DOCUMENT_GUID, i);
                         if (fileGuid != Guid.Empty) return Module1.GetFolderPath(Wrapper.GetDocumentFileName(ref fileGuid));
                         ++i;
                     } while (i < docCount);
@@ -686,4 +684,3 @@ namespace AlbeTor.BentleyProjectWise
 		}
     }
 }
-#endregion

@@ -303,7 +303,7 @@ namespace AlbeTor.MFiles
             {
                 var sourceFileClass = new SourceObjectFileClass();
                 sourceFileClass.SourceFilePath = src;
-                sourceFileClass.Title = System.IO.Path.GetFileNameWithoutExtension((dstIsFolder ? src : dst)); // allow .bx.xml extension (extension reduction disabled)
+                sourceFileClass.Title = System.IO.Path.GetFileNameWithoutExtension(dstIsFolder ? src : dst); // allow .bx.xml extension (extension reduction disabled)
 
                 // The extension comes from the destination only when copying one file to an
                 // explicit file name; with several sources each file keeps its own extension,
@@ -585,7 +585,7 @@ namespace AlbeTor.MFiles
             var searchConditions = new SearchConditionsClass();
 
             // physical folder name
-            var searchCondition1 = new SearchConditionClass();
+            var inFolderCondition = new SearchConditionClass();
             {
                 var expression = new Expression();
                 expression.SetPropertyValueExpression((int)MFBuiltInPropertyDef.MFBuiltInPropertyDefTraditionalFolder, MFParentChildBehavior.MFParentChildBehaviorNone, null);
@@ -593,14 +593,14 @@ namespace AlbeTor.MFiles
                 var typedValue = new TypedValue();
                 typedValue.SetValue(MFDataType.MFDatatypeLookup, splitPathResult.FolderObj.ID); // eq
 
-                searchCondition1.ConditionType = MFConditionType.MFConditionTypeEqual;
-                searchCondition1.Set(expression, MFConditionType.MFConditionTypeEqual, typedValue);
+                inFolderCondition.ConditionType = MFConditionType.MFConditionTypeEqual;
+                inFolderCondition.Set(expression, MFConditionType.MFConditionTypeEqual, typedValue);
 
-                searchConditions.Add(searchConditions.Count, searchCondition1);
+                searchConditions.Add(searchConditions.Count, inFolderCondition);
             }
 
             // not deleted status
-            var searchCondition2 = new SearchConditionClass();
+            var notDeletedCondition = new SearchConditionClass();
             {
                 var expression = new Expression();
                 expression.SetStatusValueExpression(MFStatusType.MFStatusTypeDeleted, null);
@@ -608,10 +608,10 @@ namespace AlbeTor.MFiles
                 var typedValue = new TypedValue();
                 typedValue.SetValue(MFDataType.MFDatatypeBoolean, false); // eq
 
-                searchCondition2.ConditionType = MFConditionType.MFConditionTypeEqual;
-                searchCondition2.Set(expression, MFConditionType.MFConditionTypeEqual, typedValue);
+                notDeletedCondition.ConditionType = MFConditionType.MFConditionTypeEqual;
+                notDeletedCondition.Set(expression, MFConditionType.MFConditionTypeEqual, typedValue);
 
-                searchConditions.Add(searchConditions.Count, searchCondition2);
+                searchConditions.Add(searchConditions.Count, notDeletedCondition);
             }
 
             // find an object in the given folder

@@ -42,7 +42,6 @@ namespace AlbeTor
                 // result.
                 return EditProductResult.CommunicationError;
             }
-            MessageParams messageParams = null;
 			// The /PIPE: switch is left without a value here; OpenChannel receives this text as
 			// the editor's arguments.
 			string args = ("/mcaca " + "/MODE:"
@@ -51,7 +50,7 @@ namespace AlbeTor
             WcfServerHandler<MessageParams> wcfConn = WcfServerHandler<MessageParams>.OpenChannel(path, args);
             if (wcfConn == null)  return EditProductResult.OpenChannelError ;
 
-            messageParams = new MessageParams();
+            var messageParams = new MessageParams();
             messageParams.QpdFile = productDbPath;
             messageParams.Status = MessageStatus.READY;
             int nRetCode = wcfConn.SendCallbackMessage(messageParams);
