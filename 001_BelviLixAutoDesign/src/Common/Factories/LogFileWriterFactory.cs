@@ -13,26 +13,20 @@ namespace BelviLix.AutoDesign.Common.Factories
 
         public static ILogFileWriter Create()
         {
-            string filepath = null;
             // The static LogFile may be null, in which case null is passed on as the path.
-            if (LogFile != null)
-            {
-                filepath = LogFile;
-            }
-
-            return LogFileWriterFactory.Create(filepath: filepath);
+            return LogFileWriterFactory.Create(filepath: LogFile);
         }
 
         public static ILogFileWriter Create(string filepath)
         {
-            // The "file" key must match the writer's constructor parameter name, because the
-            // container overrides that argument by name.
-            var overwrite = new List<KeyValuePair<string, object>>
+            // The "file" key names the writer's constructor parameter; the container passes the
+            // values by position.
+            var overrides = new List<KeyValuePair<string, object>>
             {
                 new KeyValuePair<string, object>(key: "file", value: filepath)
             };
 
-            return Container.Resolve<ILogFileWriter>(overwrite);
+            return Container.Resolve<ILogFileWriter>(overrides);
         }
     }
 }

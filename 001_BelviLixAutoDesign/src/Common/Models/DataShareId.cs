@@ -9,7 +9,7 @@ namespace BelviLix.AutoDesign.Common.Models
     /// </summary>
     internal struct DataShareId
     {
-        private readonly string Identifier;
+        private readonly string id;
 
         public DataShareId(string identifier, DataShareContext context)
         {
@@ -25,13 +25,13 @@ namespace BelviLix.AutoDesign.Common.Models
 
             // The context name prefixes the identifier, so the same identifier in two contexts
             // gives two distinct ids. For example, "abc" becomes "<ContextName>_abc".
-            this.Identifier = $"{context.ToString("G")}_{identifier}";
+            this.id = $"{context.ToString("G")}_{identifier}";
         }
 
         public string Id
         {
             [MethodImpl(MethodImplOptions.AggressiveInlining)]
-            get => this.Identifier;
+            get => this.id;
         }
 
         public static DataShareId CreateFromProcessId(int pid, DataShareContext context)

@@ -10,8 +10,7 @@ namespace BelviLix.AutoDesign.Common.Models
         /// </summary>
         public LocalRoutingServiceInfo(string servicePath)
         {
-            string folderPath = Path.GetDirectoryName(servicePath);
-            this.FullFolderPath = folderPath;
+            this.FullFolderPath = Path.GetDirectoryName(servicePath);
 
             this.ExeName = Path.GetFileName(servicePath);
             this.FullExePath = servicePath;

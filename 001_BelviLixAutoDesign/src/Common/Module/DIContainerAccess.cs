@@ -38,7 +38,7 @@ namespace BelviLix.AutoDesign.Common.Module
         private static SettingsService                SettingsServiceInstance               { get; set; }
         private static TelemetryService               TelemetryServiceInstance              { get; set; }
         private static DialogService                  DialogServiceInstance                 { get; set; }
-        private static DoNothingService               DoNothingService                      { get; set; }
+        private static DoNothingService               DoNothingServiceInstance              { get; set; }
         private static ErrorHandler                   ErrorHandlerInstance                  { get; set; }
         private static MADExceptionFactory            MADExceptionFactoryInstance           { get; set; }
         private static AppServices                    AppServicesInstance                   { get; set; }
@@ -149,11 +149,11 @@ namespace BelviLix.AutoDesign.Common.Module
                 // receives this provider.
                 case "IDialogRequestHandlerProvider":
                 case "DoNothingService":
-                    if (DoNothingService == null)
+                    if (DoNothingServiceInstance == null)
                     {
-                        DoNothingService = new DoNothingService();
+                        DoNothingServiceInstance = new DoNothingService();
                     }
-                    return (T)(object)DoNothingService;
+                    return (T)(object)DoNothingServiceInstance;
 
                 case "IErrorHandler":
                 case "ErrorHandler":

@@ -25,15 +25,15 @@ namespace BelviLix.AutoDesign.Common.Services
         /// checkInterval is in milliseconds and serves as both the first delay and the period; 5000
         /// checks every five seconds.
         /// </summary>
-        public IsAliveGuard(IAlive isAlive, int checkInterval = 5000)
+        public IsAliveGuard(IAlive alive, int checkInterval = 5000)
         {
-            if (isAlive == null)
+            if (alive == null)
             {
-                throw new ArgumentNullException(nameof(isAlive));
+                throw new ArgumentNullException(nameof(alive));
             }
 
             timerInterval = checkInterval;
-            aliveObj      = isAlive;
+            aliveObj      = alive;
             timer         = new Timer(TimerProc);
             StartAliveMonitoring();
         }

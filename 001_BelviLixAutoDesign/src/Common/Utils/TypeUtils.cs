@@ -14,7 +14,7 @@ namespace BelviLix.AutoDesign.Common.Utils
         /// built by its parameterless constructor. Properties lacking a getter or setter are
         /// skipped and keep their constructor values.
         /// </summary>
-        public static TDerived ToDerived<TBase, TDerived>(TBase tBase, BindingFlags bindingFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        public static TDerived ToDerived<TBase, TDerived>(TBase source, BindingFlags bindingFlags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                 where TDerived : TBase, new()
         {
             var derived = new TDerived();
@@ -29,7 +29,7 @@ namespace BelviLix.AutoDesign.Common.Utils
                 // The property is looked up again on TDerived with the same flags, so a property
                 // hidden by "new" in the derived type receives the base value; a private base
                 // property, which TDerived does not show, is set through the base one.
-                (typeof(TDerived).GetProperty(baseProp.Name, bindingFlags) ?? baseProp).SetValue(derived, baseProp.GetValue(tBase, null), null);
+                (typeof(TDerived).GetProperty(baseProp.Name, bindingFlags) ?? baseProp).SetValue(derived, baseProp.GetValue(source, null), null);
             }
 
             return derived;

@@ -2,7 +2,6 @@ using System;
 using BelviLix.AutoDesign.API.Internal.Enum;
 using BelviLix.AutoDesign.Common.Enums;
 using BelviLix.AutoDesign.Models.Enums;
-using MadMethod = BelviLix.AutoDesign.Common.Enums.MADMethod;
 
 namespace BelviLix.AutoDesign.API.Internal.Extensions
 {
@@ -12,16 +11,16 @@ namespace BelviLix.AutoDesign.API.Internal.Extensions
         /// Maps a design domain to the routing method it runs; Undefined maps to None rather than
         /// throwing.
         /// </summary>
-        public static MadMethod ToMADMethod(this DesignDomain domain)
+        public static MADMethod ToMADMethod(this DesignDomain domain)
         {
             switch (domain)
             {
                 case DesignDomain.Undefined:
-                    return MadMethod.None;
+                    return MADMethod.None;
                 case DesignDomain.RadiatorHeating:
-                    return MadMethod.RouteRadiatorConnections;
+                    return MADMethod.RouteRadiatorConnections;
                 case DesignDomain.Underfloor:
-                    return MadMethod.RouteUnderfloorHeating;
+                    return MADMethod.RouteUnderfloorHeating;
 
                 // Any domain added later throws here until it gets its own case.
                 default:

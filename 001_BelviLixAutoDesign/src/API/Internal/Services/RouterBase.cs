@@ -68,8 +68,7 @@ namespace BelviLix.AutoDesign.API.Internal.Services
             // inner handler are serialized into a result rather than rethrown.
             try
             {
-                var res = await RunRoutingSerializedInternal(parameterJson);
-                return res;
+                return await RunRoutingSerializedInternal(parameterJson);
             }
             catch (TypeLoadException tle)
             {

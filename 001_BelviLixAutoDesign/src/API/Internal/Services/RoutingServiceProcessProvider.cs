@@ -26,7 +26,7 @@ namespace BelviLix.AutoDesign.API.Internal.Services
             {
                 // Register to the current domain's process exit event so that when the client exits,
                 // the client services are cleaned up (active clients are stopped).
-                AppDomain.CurrentDomain.ProcessExit += (sender, args) => (_service as IDisposable)?.Dispose();
+                AppDomain.CurrentDomain.ProcessExit += (sender, args) => _service?.Dispose();
             }
             catch (System.Security.SecurityException)
             {
@@ -42,7 +42,7 @@ namespace BelviLix.AutoDesign.API.Internal.Services
             // before it is replaced.
             if (_service?.IsAlive != true)
             {
-                (_service as IDisposable)?.Dispose();
+                _service?.Dispose();
                 try
                 {
                     _service = ServiceLauncher.LaunchLocalRoutingService();

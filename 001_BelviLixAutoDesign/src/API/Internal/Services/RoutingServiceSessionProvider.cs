@@ -43,7 +43,7 @@ namespace BelviLix.AutoDesign.API.Internal.Services
         /// Must run before GetSession, because the handshake request and the client secret are
         /// built only here and stored in static fields shared by all providers.
         /// </summary>
-        public static void GlobalInit(MADAPIData mad, DesignAppData dad, string pkey)
+        public static void GlobalInit(MADAPIData mad, DesignAppData dad, string secret)
         {
             madApiData = mad;
             designAppData = dad;
@@ -69,7 +69,7 @@ namespace BelviLix.AutoDesign.API.Internal.Services
             var secretService = DIContainer.Instance.ResolveInternal<ISecretService>();
             // Registers the secret under the AppId and PublicKey pair; RPCAuthService looks it up
             // by the same pair when signing, so signing gives up if these differ.
-            secretService.AddSecret(new ClientSecret { AppId = dad.AppId, AppKey = dad.PublicKey, Secret = pkey });
+            secretService.AddSecret(new ClientSecret { AppId = dad.AppId, AppKey = dad.PublicKey, Secret = secret });
         }
 
         public RoutingServiceSessionProvider(IHandShakeService<HandshakeReplyData> hss)

@@ -44,13 +44,13 @@ namespace BelviLix.AutoDesign.Common.Factories.Internal
                 case nameof(IMADErrorCodeFactory):
                 case nameof(MADErrorCodeFactory):
 
-                    var overwrite = new List<KeyValuePair<string, object>>
+                    var overrides = new List<KeyValuePair<string, object>>
                         {
                             new KeyValuePair<string, object>(key: "softwareAbbr", value: CurrentAppAbbr),
                             new KeyValuePair<string, object>(key: "moduleAbbr", value: CurrentModuleAbbreviation)
                         };
 
-                    return Container.Resolve<T>(overwrite);
+                    return Container.Resolve<T>(overrides);
                 default:
                     throw new ArgumentOutOfRangeException($"Generic type '{requestedType}' could not be resolved to a factory.");
             }

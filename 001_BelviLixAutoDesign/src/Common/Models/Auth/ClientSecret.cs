@@ -26,12 +26,12 @@ namespace BelviLix.AutoDesign.Common.Models.Auth
         /// The secret is held in a SecureString, and the property reads and writes it as a plain
         /// string through the extensions.
         /// </summary>
-        private SecureString _Secret = new SecureString();
+        private SecureString secret = new SecureString();
 
         public string Secret
         {
-            get => _Secret.GetValue();
-            set => _Secret.SetValue(value);
+            get => secret.GetValue();
+            set => secret.SetValue(value);
         }
     }
 }

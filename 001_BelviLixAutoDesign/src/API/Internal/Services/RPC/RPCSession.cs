@@ -89,13 +89,13 @@ namespace BelviLix.AutoDesign.API.Internal.Services.RPC
                 data.JSON = "{}";
                 data.Method = MADMethod.Status.ToString("G");
 
-                var token = ServiceClient.MethodInvoke(data);
+                var statusCall = ServiceClient.MethodInvoke(data);
 
                 // Waits at most StatusTimeout; a status call that failed or is still running then
                 // gives false.
-                Task.WhenAny(token, Task.Delay(StatusTimeout)).Wait();
+                Task.WhenAny(statusCall, Task.Delay(StatusTimeout)).Wait();
 
-                if (token.IsCompletedSuccessfully && token.Result.Success)
+                if (statusCall.IsCompletedSuccessfully && statusCall.Result.Success)
                 {
                     return true;
                 }
